@@ -575,6 +575,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
             case "Start":
                 SceneManager.LoadScene("Opening");
                 break;
+            case "Omake":
+                SceneManager.LoadScene("Omake");
+                break;
         }
     }
 

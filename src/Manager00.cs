@@ -113,7 +113,7 @@ public class Manager00 : GameManager
     public override void LocationEvent(int screen_num)
     {
         base.LocationEvent(screen_num);
-        switch (nowLocationNum)
+        switch (screen_num)
         {
             case 0:
                 break;

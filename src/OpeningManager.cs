@@ -104,7 +104,7 @@ public class OpeningManager : GameManager
 
     public override void LocationEvent(int screen_num)
     {
-        switch (nowLocationNum)
+        switch (screen_num)
         {
             case 0:
                 break;

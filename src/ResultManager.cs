@@ -169,7 +169,7 @@ public class ResultManager : GameManager
 
     public override void LocationEvent(int screen_num)
     {
-        switch (nowLocationNum)
+        switch (screen_num)
         {
             case 0:
                 break;
