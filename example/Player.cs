@@ -113,7 +113,13 @@ public class Player
         var method = target.GetType().GetMethods().FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (arg == null ? 0 : 1))
             ?? throw new ArgumentException("no " + call + (arg == null ? "()" : "(arg)"));
         object[] args = arg == null ? new object[0] : new[] { Convert(arg, method.GetParameters()[0].ParameterType, name) };
-        object result = method.Invoke(target, args);
+        object result;
+        try {
+            result = method.Invoke(target, args);
+        } catch (TargetInvocationException e) {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            throw;
+        }
         if (result is IEnumerator routine) ((MonoBehaviour)target).StartCoroutine(routine);
         Host.Frame();
     }

@@ -19,7 +19,7 @@ public static class Program
         try {
             SceneManager.LoadScene(scene);
         } catch (Exception e) {
-            Console.WriteLine("error: " + e.Message);
+            Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
             failed++;
         }
         string line;
@@ -27,7 +27,7 @@ public static class Program
             try {
                 player.Run(line);
             } catch (Exception e) {
-                Console.WriteLine("error: " + e.Message);
+                Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
                 failed++;
             }
         }

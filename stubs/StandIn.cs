@@ -342,7 +342,7 @@ namespace StandIn
             for (var t = target.GetType(); t != null && t != typeof(object) && t.Assembly != typeof(Host).Assembly; t = t.BaseType) {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (f.IsInitOnly || f.IsNotSerialized || f.GetValue(target) != null) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(target) != null) continue;
                     object value = Placeholder(f.FieldType, ObjectName(f.Name), depth);
                     if (value != null) f.SetValue(target, value);
                 }
