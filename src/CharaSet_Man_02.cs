@@ -41,9 +41,7 @@ public class CharaSet_Man_02 : MonoBehaviour {
                 break;
             case "f_odoroku2": //ビックリ口閉じ
                 eye_parts.Change("tony_eye_hiku");
-                // This uses a different sprite name from the "tony_mouth_normal" used elsewhere,
-                // so it only shows something if a sprite by that exact name exists.
-                mouth_parts.Change("tony_mouth_nomal");
+                mouth_parts.Change("tony_mouth_normal");
                 emo_parts[0].SetActive(true);
                 emo_parts[3].SetActive(true);
                 break;

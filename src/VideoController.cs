@@ -40,10 +40,9 @@ public class VideoController : MonoBehaviour {
 
         if (isplaying)
         {
-            // The exact float comparison relies on time landing on 0 or the clip length. Forward
-            // and reverse steps of deltaTime*speed may step past the end without matching, and
-            // then playback never auto-stops.
-            if (unity_video.time == 0 || unity_video.time == unity_video.clip.length)
+            // Forward and reverse steps of deltaTime*speed may step past either end, so reaching
+            // or passing it stops playback.
+            if (unity_video.time <= 0 || unity_video.time >= unity_video.clip.length)
             {
                 isplaying = false;
                 play_mode = "stop";
