@@ -700,7 +700,7 @@ public class Manager03 : GameManager
 		yield return null;
 
 		UpscreenClose();
-		UpscreenShow("TexuUp", "soundoff");
+		UpscreenShow("TextUp", "soundoff");
 		TextShow("Clear_02", 0);
 		FaceControll("f_warau3");
 	}
