@@ -1101,7 +1101,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
                 if (screen.sc04_step[1].activeSelf) {
                     UpscreenShow("Sc04_FunMove", "upscreen");
                 } else {
-                    UpscreenShow("Textup", "upscreen");
+                    UpscreenShow("TextUp", "upscreen");
                     TextShow("Common_02", 8);
                 }
                 break;

@@ -28,7 +28,8 @@ public class UI_Fade : MonoBehaviour {
         while (elapsed < time) {
             yield return null;
             elapsed += Time.deltaTime;
-            if (elapsed >= time) {
+            //deltaTime の足し算の誤差で1フレーム遅れないように
+            if (elapsed >= time - 0.0001f) {
                 break;
             }
             widget.alpha = from + (to - from) * (elapsed / time);
