@@ -125,6 +125,8 @@ public class Player
     }
 
     /* *** paths: fields and properties from the GameManager, with [n] for an entry *** */
+    const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
     object Resolve(string path, out object owner, out MemberInfo member)
     {
         object value = Manager() ?? throw new InvalidOperationException("no GameManager in the scene");
@@ -139,9 +141,12 @@ public class Player
                 name = part.Substring(0, open);
             }
             owner = value;
-            member = (MemberInfo)value.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                ?? value.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                ?? throw new ArgumentException("no " + name + " in " + path);
+            member = null;
+            // Private fields of a base class are found on that class.
+            for (var t = value.GetType(); t != null && member == null; t = t.BaseType) {
+                member = (MemberInfo)t.GetField(name, Members) ?? t.GetProperty(name, Members);
+            }
+            if (member == null) throw new ArgumentException("no " + name + " in " + path);
             value = member is FieldInfo f ? f.GetValue(owner) : ((PropertyInfo)member).GetValue(owner);
             if (index >= 0) {
                 owner = null;

@@ -1,7 +1,5 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
 public class Stage05And06Tests : PlayTest
@@ -20,12 +18,6 @@ public class Stage05And06Tests : PlayTest
     static Collider Col(GameObject o) { return o.GetComponent<Collider>(); }
     static string Boxes(GameManager m) { return string.Join(",", m.item.box_state.Where(b => b != "")); }
     int Count(string s) { return Output.Split(s).Length - 1; }
-
-    // The scene wires a lock's event to the manager; the player's `set` misses a base class's field.
-    static void Wire(Component lock_obj, string ev, UnityAction call)
-    {
-        ((UnityEvent)lock_obj.GetType().BaseType.GetField(ev, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lock_obj)).AddListener(call);
-    }
 
     /* *** Stage05 *** */
     [Fact]
@@ -113,7 +105,7 @@ public class Stage05And06Tests : PlayTest
     {
         var m = S5();
         Col(m.up_screen.sc04_box_open_02[1]).enabled = false;
-        Wire(m.st05_input_01, "clear", m.InputClear01);
+        Run("set st05_input_01.clear InputClear01");
         Run("set st05_input_01.input_max 10", "set st05_input_01.answer_text 2000000000",
             "press Manager05.InputAction01 0", "wait 0.3", "press Manager05.InputAction01 0", "wait 0.4");
         Assert.DoesNotContain("unlock_01", Output);
@@ -134,7 +126,7 @@ public class Stage05And06Tests : PlayTest
     {
         var m = S5();
         Col(m.up_screen.sc04_box_open_01[1]).enabled = false;
-        Wire(m.st05_input_02, "clear", m.InputClear02);
+        Run("set st05_input_02.clear InputClear02");
         Run("set st05_input_02.input_max 10", "set st05_input_02.answer_text 1000000000",
             "press Manager05.InputAction02 0", "wait 1");
         Assert.DoesNotContain("unlock_01", Output);
@@ -149,8 +141,8 @@ public class Stage05And06Tests : PlayTest
     public void WrongLockEntries05()
     {
         var m = S5();
-        Wire(m.st05_input_01, "faild", m.InputFaild01);
-        Wire(m.st05_input_02, "faild", m.InputFaild02);
+        Run("set st05_input_01.faild InputFaild01");
+        Run("set st05_input_02.faild InputFaild02");
         Run("set st05_input_01.answer_text 2", "set st05_input_02.answer_text 2", "press Manager05.InputAction01 0", "wait 0.6");
         Assert.False(m.btn.top_limiter || m.btn.bottom_limiter);
         Run("press Manager05.InputCheck02", "wait 1.3");
