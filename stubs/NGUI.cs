@@ -1,5 +1,5 @@
 // Stand-in for the NGUI user interface library, which no registry here serves: the widgets keep
-// the values the game sets, and tweens jump to their end.
+// the values the game sets; tweens are not animated.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -34,11 +34,9 @@ public class UI2DSprite : UIWidget
 
 public class UITweener : MonoBehaviour
 {
-    /// <summary>0 at the start of the tween, 1 at its end.</summary>
-    public float tweenFactor { get; private set; }
-    public void ResetToBeginning() { tweenFactor = 0f; }
-    public void PlayForward() { tweenFactor = 1f; }
-    public void PlayReverse() { tweenFactor = 0f; }
+    public void ResetToBeginning() { }
+    public void PlayForward() { }
+    public void PlayReverse() { }
 }
 
 public class TweenAlpha : UITweener { }

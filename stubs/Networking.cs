@@ -22,7 +22,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly HttpMethod method;
@@ -32,7 +32,6 @@ namespace UnityEngine.Networking
 
         public string url { get; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, HttpMethod.Get, null); }
@@ -44,16 +43,13 @@ namespace UnityEngine.Networking
                 var request = new HttpRequestMessage(method, url);
                 if (form != null) request.Content = new FormUrlEncodedContent(form.fields);
                 using (var response = client.Send(request)) {
-                    responseCode = (long)response.StatusCode;
                     downloadHandler.text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
-                    if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
+                    if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             } catch (Exception e) when (e is HttpRequestException || e is InvalidOperationException || e is UriFormatException || e is TaskCanceledException) {
                 error = e.Message;
             }
             return new UnityWebRequestAsyncOperation { isDone = true };
         }
-
-        public void Dispose() { }
     }
 }

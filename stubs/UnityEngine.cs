@@ -30,7 +30,6 @@ namespace UnityEngine
         public override string ToString() { return name; }
 
         public static Object FindObjectOfType(Type type) { return Host.Find(type); }
-        public static T FindObjectOfType<T>() where T : Object { return (T)Host.Find(typeof(T)); }
     }
 
     public sealed class GameObject : Object
@@ -49,7 +48,6 @@ namespace UnityEngine
         }
 
         public bool activeSelf { get { return active; } }
-        public bool activeInHierarchy { get { return active && !destroyed; } }
         public void SetActive(bool value) { active = value; }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -119,7 +117,6 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white { get { return new Color(1, 1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static bool operator ==(Color p, Color q) { return p.r == q.r && p.g == q.g && p.b == q.b && p.a == q.a; }
         public static bool operator !=(Color p, Color q) { return !(p == q); }
         public override bool Equals(object o) { return o is Color c && c == this; }
