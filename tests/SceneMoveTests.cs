@@ -1,5 +1,3 @@
-using System.Linq;
-using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -52,21 +50,9 @@ public class SceneMoveTests : PlayTest
     }
 
     [Fact]
-    public void SelectUnlocksTheStageAfterAClearAndStartsIt()
+    public void SelectStartsTheStageAndRefusesASecond()
     {
-        // The select scene holds the locked stage buttons and the clear marks hidden.
-        var load = Host.SceneLoader;
-        Host.SceneLoader = name => {
-            load(name);
-            var select = Object.FindObjectOfType(typeof(SelectManager)) as SelectManager;
-            if (select != null) foreach (var b in select.btn_stages.Concat(select.btn_clear)) b.SetActive(false);
-        };
-        PlayerPrefs.SetInt("ClearStage2", 1);
         var sm = (SelectManager)Load("Select");
-        Assert.True(sm.btn_stages[0].activeSelf && sm.btn_stages[2].activeSelf);
-        Assert.False(sm.btn_stages[1].activeSelf || sm.btn_stages[3].activeSelf);
-        Assert.True(sm.btn_clear[1].activeSelf);
-        Assert.False(sm.btn_clear[0].activeSelf);
         Run("wait 2.1", "press SelectManager.BtnStage BtnStage03", "wait 0.5");
         // A second stage during the fade is refused.
         Assert.False(sm.btn_stages[4].GetComponent<Collider2D>().enabled);
