@@ -3,7 +3,6 @@ using Xunit;
 public class SceneTests : PlayTest
 {
     [Theory]
-    [InlineData("Title")]
     [InlineData("Opening")]
     [InlineData("Select")]
     [InlineData("Stage00")]
@@ -19,6 +18,16 @@ public class SceneTests : PlayTest
         Load(scene);
         Run("wait 8");
         Assert.Equal(scene, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.DoesNotContain("error", Output);
+    }
+
+    [Fact]
+    public void TitleFadesOutTheBlackScreenToItsMusic()
+    {
+        var gm = Load("Title");
+        Run("wait 3.1");
+        Assert.Equal(0f, gm.ui.top_fade.GetComponent<UIWidget>().alpha);
+        Assert.Contains("audio: PlayMusic title", Output);
         Assert.DoesNotContain("error", Output);
     }
 }
