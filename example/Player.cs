@@ -30,12 +30,13 @@ public class Player
         Host.SceneLoader = Load;
     }
 
-    /// <summary>StageNN is run by ManagerNN, another scene by its &lt;Name&gt;Manager, else by GameManager.</summary>
+    /// <summary>StageNN is run by ManagerNN, Ending by ResultManager, another scene by its &lt;Name&gt;Manager, else by GameManager.</summary>
     void Load(string scene)
     {
         var game = typeof(GameManager).Assembly;
         Type type = null;
         if (scene.StartsWith("Stage")) type = game.GetType("Manager" + scene.Substring(5));
+        if (scene == "Ending") type = typeof(ResultManager);
         type = type ?? game.GetType(scene + "Manager") ?? typeof(GameManager);
         var manager = (GameManager)Host.CreateRoot(type);
         if (server != null) {

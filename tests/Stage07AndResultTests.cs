@@ -183,6 +183,7 @@ public class Stage07AndResultTests : PlayTest
         Assert.Equal("Stage07", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Run("wait 2.1");
         Assert.Contains("scene: Ending", Output);
+        Assert.IsType<ResultManager>(GameManager.Instance);
     }
 
     [Fact]
