@@ -607,8 +607,8 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         //ホームボタンによる停止
         if (AdUtility.IsAd) {
             if (Pause == false) {
+                AudioController.UnpauseAll();
                 if(stage_num > 0) {
-                    AudioController.UnpauseAll();
 
                     // 広告処理
                     if (!ads_limiter) {

@@ -48,8 +48,9 @@ public class UI_Tool : MonoBehaviour {
         move.obj.SetActive(mode == "move");
     }
 
-    //"tap" か "back" のボタンだけ表示、それ以外は両方隠す
+    //action グループを出して "tap" か "back" のボタンだけ表示、それ以外は両方隠す
     public void ChangeBtnAction(string mode) {
+        ChangeBtnMode("action");
         action.btn_tap.SetActive(mode == "tap");
         action.btn_back.SetActive(mode == "back");
     }

@@ -45,6 +45,15 @@ public class UITests : PlayTest
         Assert.Equal("玄関", tool.top.location_label.text);
         Assert.True(tool.move.btn_right.activeSelf);
         Assert.False(tool.move.btn_left.activeSelf || tool.move.btn_center.activeSelf);
+
+        // A line on the main screen, with no close-up, shows the action buttons in place of the move buttons.
+        gm.TextShow("Cast");
+        Run("wait 0.1");
+        Assert.True(tool.action.obj.activeSelf);
+        Assert.False(tool.move.obj.activeSelf);
+        Run("press BtnManager.BtnBack");
+        Assert.True(tool.move.obj.activeSelf);
+        Assert.False(tool.action.obj.activeSelf);
     }
 
     [Fact]
@@ -92,6 +101,20 @@ public class UITests : PlayTest
         Run("press BtnManager.BtnTap", "wait 0.1");
         Assert.Equal("System", chara.name_text.GetNowSprite());
         Assert.False(chara.boy.center.activeSelf);
+    }
+
+    [Fact]
+    public void SoundsPauseWithTheAppAndComeBackAnywhereWithAnAdInAStage()
+    {
+        Load("Stage01");
+        Run("wait 4.5", "pause", "resume");
+        Assert.Contains("audio: PauseAll", Output);
+        Assert.Contains("audio: UnpauseAll\nad: InterstitialShow", Output.Replace("\r", ""));
+        Load("Select");
+        ClearOutput();
+        Run("wait 3", "pause", "resume");
+        Assert.Contains("audio: UnpauseAll", Output);
+        Assert.DoesNotContain("InterstitialShow", Output);
     }
 
     [Fact]
