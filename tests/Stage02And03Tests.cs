@@ -15,6 +15,16 @@ public class Stage02And03Tests : PlayTest
 
     static int Count(string text, string part) { return text.Split(part).Length - 1; }
 
+    // The clear text's Back shows the clear display and saves the stage, with no error on the way.
+    void BackShowsTheClear(GameManager gm, int stage)
+    {
+        Assert.False(gm.ui.clear.obj.activeSelf);
+        Run("press BtnManager.BtnBack", "wait 2");
+        Assert.True(gm.ui.clear.obj.activeSelf);
+        Assert.Equal(1, PlayerPrefs.GetInt("ClearStage" + stage));
+        Assert.DoesNotContain("error:", Output);
+    }
+
     [Fact]
     public void Stage02_SpongeStainAshPenTableFirstDialAndDrawer()
     {
@@ -91,11 +101,7 @@ public class Stage02And03Tests : PlayTest
 
         Run("press Manager02.InputAction02 2", "press Manager02.InputAction02 2", "wait 3.6");
         Assert.Contains("text: C0", Output);
-        Assert.False(gm.ui.clear.obj.activeSelf);
-        Run("press BtnManager.BtnBack", "wait 2");
-        Assert.True(gm.ui.clear.obj.activeSelf);
-        Assert.Equal(1, PlayerPrefs.GetInt("ClearStage2"));
-        Assert.DoesNotContain("error:", Output);
+        BackShowsTheClear(gm, 2);
     }
 
     [Fact]
@@ -212,11 +218,7 @@ public class Stage02And03Tests : PlayTest
         Run("press BtnManager.BtnTap", "wait 0.2");
         Assert.Contains("text: F0", Output);
         Assert.Equal("TextUp", gm.up_screen.now_up);
-        Assert.False(gm.ui.clear.obj.activeSelf);
-        Run("press BtnManager.BtnBack", "wait 2");
-        Assert.True(gm.ui.clear.obj.activeSelf);
-        Assert.Equal(1, PlayerPrefs.GetInt("ClearStage3"));
-        Assert.DoesNotContain("error:", Output);
+        BackShowsTheClear(gm, 3);
     }
 
     [Fact]
