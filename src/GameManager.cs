@@ -856,7 +856,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
             for (int i = 0; i < up_screen.objects.Count; i++) {
                 if(up_screen.objects[i].transform.name == obj_name) {
                     AudioController.Play("upscreen");
-                    UpscreenShow(obj_name, "upscreen");
+                    UpscreenShow(obj_name, "soundoff");
                 }
             }
 

@@ -621,8 +621,8 @@ public class Manager02 : GameManager {
 		clear_flg = 1;
 
 		AudioController.Play ("unlock_02");
-		// Dial 1 is hidden here as well, so it does not remain on the clear screen.
-		st02_input_obj_01.SetActive (false);
+		// Dial 2 is hidden here, so it does not remain on the clear screen.
+		st02_input_obj_02.SetActive (false);
 
 		btn.top_limiter = true;
 		btn.bottom_limiter = true;

@@ -524,7 +524,7 @@ public void UseSome()
 	if (item.item_state.Contains("item_toy_01")) {
 	ItemUse("item_toy_01");
 	StartCoroutine(RemoveGum());
-	}if (item.item_state.Contains("item_key_02")) {
+	}else if (item.item_state.Contains("item_key_02")) {
 	TextShow("Stage", 24);
 	}else{
 	TextShow("Stage", 22);

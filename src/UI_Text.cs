@@ -170,9 +170,10 @@ public class UI_Text : MonoBehaviour
 		float wait_time = default_wait;
 		for (int i = 0; i < scroll_text.Length; i++) {
 			if (!text_completed) {
-				if (scroll_text[i] == '[') {
+				// A "[" with a "]" after it starts a tag, and the index skips past the whole tag; a
+				// lone "[" is shown as a letter.
+				if (scroll_text[i] == '[' && scroll_text.IndexOf(']', i) != -1) {
 					string tag_check = scroll_text.Remove(0, i);
-					// Assumes every "[" has a matching "]"; the index skips past the whole tag.
 					string tag_temp = tag_check.Substring(0, tag_check.IndexOf("]") + 1);
 					i += tag_temp.Length - 1; //文字数が表示されないようにするために
 					

@@ -67,8 +67,11 @@ public class UnityPhysicsTrigger : MonoBehaviour {
 
     private void OnTriggerStay(Collider  obj)
     {
-        // This Stay handler does not update object_name; it relies on the one set in
-        // OnTriggerEnter.
+        // As in OnCollisionStay, the staying object sets object_name, so another object's exit
+        // does not stop the Stay events of one still inside.
+        if (obj != null) {
+            object_name = obj.transform.name;
+        }
         for (int i = 0; i < target.Count; i++) {
             if (obj.transform.name == target[i].transform.name && object_name != string.Empty) {
                 Stay_Event.Invoke();

@@ -41,8 +41,8 @@ public class VideoController : MonoBehaviour {
         if (isplaying)
         {
             // Forward and reverse steps of deltaTime*speed may step past either end, so reaching
-            // or passing it stops playback.
-            if (unity_video.time <= 0 || unity_video.time >= unity_video.clip.length)
+            // or passing it stops playback. Play starts at time 0, so there only the end counts.
+            if ((unity_video.time <= 0 && play_mode != "play") || unity_video.time >= unity_video.clip.length)
             {
                 isplaying = false;
                 play_mode = "stop";
@@ -62,6 +62,8 @@ public class VideoController : MonoBehaviour {
     public void Back()
     {
         isplaying = true;
+        // Manual stepping takes over from the player's own playback.
+        unity_video.Pause();
         // Jumps to the end so that reverse stepping plays the whole clip backwards.
         unity_video.time = unity_video.clip.length;
         play_mode = "back";
@@ -72,6 +74,7 @@ public class VideoController : MonoBehaviour {
         isplaying = true;
         play_speed = speed;
         play_mode = "forward";
+        unity_video.Pause();
     }
 
     public void PlayReverse(float speed)
@@ -79,6 +82,7 @@ public class VideoController : MonoBehaviour {
         isplaying = true;
         play_speed = speed;
         play_mode = "reverse";
+        unity_video.Pause();
     }
 
     public void Pause()

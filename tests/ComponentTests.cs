@@ -68,6 +68,14 @@ public class ComponentTests : PlayTest
             foreach (var phase in new[] { "Enter", "Stay", "Exit" }) physics.SendMessage("OnTrigger" + phase, body.GetComponent<Collider>());
         }
         Assert.Equal("Enter_Event,Stay_Event,Exit_Event,Enter_Event,Stay_Event,Exit_Event", string.Join(",", log));
+
+        // Another object leaving the trigger does not stop the Stay events of the target still in it.
+        log.Clear();
+        physics.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
+        physics.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+        physics.SendMessage("OnTriggerExit", other.GetComponent<Collider>());
+        physics.SendMessage("OnTriggerStay", ball.GetComponent<Collider>());
+        Assert.Equal("Enter_Event,Stay_Event", string.Join(",", log));
     }
 
     [Fact]
@@ -97,6 +105,14 @@ public class ComponentTests : PlayTest
         video.Stop();
         Host.Wait(0.1f);
         Assert.Equal(0, player.time);
+
+        // Stepping right after Play takes over from the player's own playback.
+        video.Play();
+        Host.Frame();
+        video.PlayForward(2);
+        Host.Frame();
+        Assert.False(player.isPlaying);
+        Assert.Equal(0.06, player.time, 4);
     }
 
     [Fact]

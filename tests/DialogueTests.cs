@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using Xunit;
 
 public class DialogueTests : PlayTest
@@ -32,6 +34,11 @@ public class DialogueTests : PlayTest
         Run("press BtnManager.BtnBack");
         Assert.False(gm.ui.tool.bottom.text_frame.activeSelf);
         Assert.Null(gm.ui.text.now_event);
+
+        // A "[" with no "]" after it is a letter; the scroll goes on past it.
+        var scroll = Task.Run(() => { gm.TextShow("Bracket"); Run("wait 0.1"); });
+        Assert.True(scroll.Wait(TimeSpan.FromSeconds(10)), "the scroll hangs at the lone [");
+        Assert.Equal("1[2", label.text);
     }
 
     [Fact]

@@ -101,6 +101,7 @@ public class Stage02And03Tests : PlayTest
 
         Run("press Manager02.InputAction02 2", "press Manager02.InputAction02 2", "wait 3.6");
         Assert.Contains("text: C0", Output);
+        Assert.False(gm.st02_input_obj_02.activeSelf);
         BackShowsTheClear(gm, 2);
     }
 
