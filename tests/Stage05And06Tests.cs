@@ -99,7 +99,7 @@ public class Stage05And06Tests : PlayTest
         Assert.True(m.ui.clear.obj.activeSelf);
     }
 
-    // Issue 8: the dial answers once the player pauses for 0.5 s, each digit restarting the wait.
+    // The dial answers once the player pauses for 0.5 s, each digit restarting the wait.
     [Fact]
     public void DialOpensAfterAPause()
     {
@@ -120,7 +120,7 @@ public class Stage05And06Tests : PlayTest
         Assert.Contains("text: Common_01.00", Output);
     }
 
-    // Issue 8: the second lock answers its check button only.
+    // The second lock answers its check button only.
     [Fact]
     public void CheckButtonLockOpens()
     {
@@ -280,7 +280,7 @@ public class Stage05And06Tests : PlayTest
         Run("wait 1.2");
     }
 
-    // Issue 8: the right code opens the trunk, once even after a reset.
+    // The right code opens the trunk, once even after a reset.
     [Fact]
     public void KeypadOpensTrunk()
     {
@@ -299,7 +299,7 @@ public class Stage05And06Tests : PlayTest
         Assert.Contains("text: Event_01.20", Output);
     }
 
-    // Issue 8: a wrong code fires once full, shows the failure line and clears the keypad.
+    // A wrong code fires once full, shows the failure line and clears the keypad.
     [Fact]
     public void KeypadWrongCode()
     {
