@@ -265,8 +265,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         }
 
         if (text_event.parameters[text_num].face != null) {
-            Sprite temp_sprite = text_event.parameters[text_num].face;
-            ui.chara.CharacterFace(chara, temp_sprite);
+            ui.chara.CharacterFace(chara, text_event.parameters[text_num].face);
         }
 
         // Item buttons are usable only while the last line of an event is shown.
@@ -300,8 +299,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
     }
 
     private void TextCharacter(SelectCharacter select_chara, SelectSituation select_situ) {
-        string chara_name = "";
-        chara_name = select_chara.ToString();
+        string chara_name = select_chara.ToString();
 
         if(ui.chara.name_text != null) {
             ui.chara.name_text.Change(chara_name);
@@ -484,8 +482,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
                 // Any move other than left, right or center must be a screen number, otherwise
                 // int.Parse throws. Start uses this path to place the player on start_location
                 // without a fade.
-                int int_move = int.Parse(move);
-                screen.ScreenMove(int_move);
+                screen.ScreenMove(int.Parse(move));
                 break;
         }
 

@@ -36,9 +36,8 @@ public class SelectManager : GameManager
             AudioController.StopMusic(2.0f);
             AudioController.Play("btn_start");
 
-            string name = string.Empty;
             // The stage name comes from the object name, so "BtnStage03" loads "Stage03".
-            name = obj.name.Replace("BtnStage", string.Empty);
+            string name = obj.name.Replace("BtnStage", string.Empty);
             StartCoroutine(SceneMove("Stage" + name, ui.top_fade.FadeIn(2.0f, 0.0f)));
             btn_home.GetComponent<Collider2D>().enabled = false;
             // Seven stage buttons are hard-coded. btn_stages needs at least seven entries, and all

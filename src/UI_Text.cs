@@ -25,11 +25,9 @@ public class UI_Text : MonoBehaviour
     /// <param name="text_num">現在のテキストの番号</param>
     public IEnumerator TextScrollShow(UILabel label, TextEvent text_event, int text_num)
 	{
-		List<string> temp_text = new List<string>();
-		
 		string rebuild_text = TextRebuild(text_event.parameters[text_num]);
 
-		temp_text = TextLineSplit(rebuild_text);
+		List<string> temp_text = TextLineSplit(rebuild_text);
 		
 		label.text = string.Empty;
 		text_completed = false;
@@ -58,8 +56,6 @@ public class UI_Text : MonoBehaviour
 	/// <param name="text_num">現在のテキストの番号</param>
 	public void TextSkipShow(UILabel label, TextEvent text_event, int text_num)
 	{
-		List<string> temp_text = new List<string>();
-		
 		// With skip set, wait tags are dropped and only colour tags stay, so the full text appears
 		// at once.
 		string rebuild_text = TextRebuild(text_event.parameters[text_num], true);
@@ -127,9 +123,6 @@ public class UI_Text : MonoBehaviour
 			} else if (param.tags[i].tag_code.Contains("[")) {
 				string replace_text = target_temp.Insert(0, "[c]" + param.tags[i].tag_code);
 				replace_text = replace_text.Insert(replace_text.Length, "[-][/c]");
-				// The result of this Replace is not kept; the same Replace is done again two lines
-				// below.
-				replace_temp.Replace(target_temp, replace_text);
 
 				target_list.Add(replace_temp);
 				rep_target.Add(replace_temp.Replace(target_temp, replace_text));
