@@ -73,7 +73,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
     private void Update() {
         if (Input.GetMouseButtonDown(0)) {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-            RaycastHit hit2D;
+            RaycastHit hit3D;
             Camera ui_cam = ui_camera.GetComponent<Camera>();
             Vector3 position = ui_cam.ScreenToWorldPoint(Input.mousePosition);
             // The point is taken through the UI camera, and a 2D hit there wins over the 3D ray
@@ -82,8 +82,8 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 
             if(checker) {
                 Gimmic(null, checker.transform);
-            } else if (Physics.Raycast(ray, out hit2D, float.PositiveInfinity)) {//レイヤの最大距離長さ
-                Gimmic(hit2D.transform, null);
+            } else if (Physics.Raycast(ray, out hit3D, float.PositiveInfinity)) {//レイヤの最大距離長さ
+                Gimmic(hit3D.transform, null);
             }
 
         }

@@ -7,11 +7,11 @@ public class UI_Joint : MonoBehaviour
 
     public void Init()
     {
-        var time = SingletonMonoBehaviour<GameManager>.Instance.stage_num/10%10;
-        var time2 = SingletonMonoBehaviour<GameManager>.Instance.stage_num%10;
+        var tens_digit = SingletonMonoBehaviour<GameManager>.Instance.stage_num/10%10;
+        var ones_digit = SingletonMonoBehaviour<GameManager>.Instance.stage_num%10;
         
         // Only the ones digit picks the sprite, so stage 12 shows "stage_num_02"; the tens digit
         // is computed but not shown.
-        st_num_01.spriteName  = "stage_num_0"+ time2;
+        st_num_01.spriteName  = "stage_num_0"+ ones_digit;
     }
 }

@@ -10,11 +10,11 @@ public class UI_Menu : MonoBehaviour
 
     public void Init()
     {
-        var time = SingletonMonoBehaviour<GameManager>.Instance.stage_num/10%10;
-        var time2 = SingletonMonoBehaviour<GameManager>.Instance.stage_num%10;
+        var tens_digit = SingletonMonoBehaviour<GameManager>.Instance.stage_num/10%10;
+        var ones_digit = SingletonMonoBehaviour<GameManager>.Instance.stage_num%10;
         
         // Only the ones digit is used: stage 7 and stage 17 both show "stage_num_07".
-        st_num_01.spriteName  = "stage_num_0"+ time2;
+        st_num_01.spriteName  = "stage_num_0"+ ones_digit;
     }
     
     /// <summary>
